@@ -1,0 +1,61 @@
+using System;
+using DALDARA.Service.Library;
+using System.ComponentModel;
+using System.Configuration;
+using System.ServiceProcess;
+
+namespace DALDARA.Service.WindowsService
+{
+    public class DALDARAService : ServiceBase
+    {
+        private Library.Service _service;
+
+        #region Service Skeleton
+        private IContainer components = null;
+
+        public DALDARAService()
+        {
+           
+        }
+
+        protected override void OnStart(string[] args)
+        {
+	        int port;
+			// A missing servicePort setting, or one that is not an integer, falls back to port
+			// 60101.
+			if(!Int32.TryParse(ConfigurationManager.AppSettings.Get("servicePort"), out port))
+				port = 60101;
+			_service = new Library.Service(port);
+            _service.Start();
+        }
+
+        protected override void OnStop()
+        {
+	        _service.Stop();
+			// Dropping the reference means a later OnStart builds a fresh listener instead of
+			// reusing the stopped one.
+			_service = null;
+        }
+
+        #endregion
+
+        #region Auto Generated Designer Glue
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            components = new Container();
+            ServiceName = "Service1";
+        }
+
+        #endregion
+    }
+}

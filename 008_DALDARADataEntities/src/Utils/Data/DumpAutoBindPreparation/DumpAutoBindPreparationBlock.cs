@@ -1,0 +1,23 @@
+using System.IO;
+
+
+namespace DALDARA.Data.Entities.Utils.Data.DumpAutoBindPreparation
+{
+	public class DumpAutoBindPreparationBlock : OffsetLengthData
+	{
+		/// <summary>
+		/// Reads the offset and then the length, each as an Int64, in that order.
+		/// </summary>
+		public static DumpAutoBindPreparationBlock Deserialize(BinaryReader binaryReader)
+		{
+			DumpAutoBindPreparationBlock dumpAutoBindPreparationBlock;
+			long blockOffset = binaryReader.ReadInt64();
+			dumpAutoBindPreparationBlock = new DumpAutoBindPreparationBlock
+			{
+				BlockOffset = blockOffset,
+				BlockLength = binaryReader.ReadInt64()
+			};
+			return dumpAutoBindPreparationBlock;
+		}
+	}
+}
