@@ -8,21 +8,14 @@ using System.Threading.Tasks;
 using DALDARA.API.Result;
 using DALDARA.Data.Entities.Catalog;
 using DALDARA.Data.Entities.Common;
-using DALDARA.Data.Entities.Firmwares;
 using DALDARA.Data.Entities.Payments;
 using DALDARA.Data.Entities.Rights;
-using DALDARA.Data.Entities.Settings;
 using DALDARA.Data.Entities.Statistics;
-using DALDARA.Data.Entities.TreeStructure;
 using DALDARA.Data.Entities.Users;
-using DALDARA.Data.Entities.Users.Authors;
-using DALDARA.Data.Entities.Users.Brands;
 using DALDARA.Data.Entities.Utils.UtilBrand;
 using DALDARA.Data.Entities.Utils.UtilPcm;
 using DALDARA.Data.Entities.Utils.UtilPcmFunction;
-using DALDARA.Data.Enums;
 using DALDARA.API.SingleTask;
-using DALDARA.API.Extensions;
 
 namespace DALDARA.API
 {
@@ -200,7 +193,7 @@ namespace DALDARA.API
                     // with the current culture's separator. Under a culture whose separator is
                     // '.', for example, the string becomes something like "2020.01.31". The server
                     // must accept that form, or the thread culture must use '/'.
-                    var response = Extensions.Extensions.Post(new
+                    var response = Extensions.Post(new
                     {
                         startDate = startDate.ToString("yyyy/MM/dd"),
                         endDate = endDate.ToString("yyyy/MM/dd")
@@ -262,7 +255,7 @@ namespace DALDARA.API
                 {
                     // The anonymous object's property names become the request body's field names,
                     // so renaming a parameter here changes what the server receives.
-                    var response = Extensions.Extensions.Post(new
+                    var response = Extensions.Post(new
                     {
                         startDate = startDate.ToString("yyyy/MM/dd"),
                         endDate = endDate.ToString("yyyy/MM/dd"),
@@ -306,7 +299,7 @@ namespace DALDARA.API
 
                     // The body field names daldaraUserId and serialNumber come from the parameter
                     // names and must match what the server expects.
-                    var response = Extensions.Extensions.Put(new
+                    var response = Extensions.Put(new
                         {
                             daldaraUserId,
                             serialNumber
@@ -343,7 +336,7 @@ namespace DALDARA.API
                 IApiResult<bool> result;
                 try
                 {
-                    var response = Extensions.Extensions.Put(new
+                    var response = Extensions.Put(new
                     {
                         packetId
                     },
@@ -378,7 +371,7 @@ namespace DALDARA.API
 
                     // Only the listed members of newPacket are sent. Its Id is not sent, because
                     // the server assigns it.
-                    var response = Extensions.Extensions.Post(new
+                    var response = Extensions.Post(new
                     {
                         newPacket.Name,
                         newPacket.Description,
@@ -478,7 +471,7 @@ namespace DALDARA.API
                     GetSecurityToken();
 
                     //Add utilBrand
-                    var response = Extensions.Extensions.Post<UtilBrand>(utilBrand, HttpApiClient, "UtilBrand/CreateUtilBrand");
+                    var response = Extensions.Post(utilBrand, HttpApiClient, "UtilBrand/CreateUtilBrand");
 
                     CheckStatusCode(response);
 
@@ -505,7 +498,7 @@ namespace DALDARA.API
                 {
                     GetSecurityToken();
 
-                    var response = Extensions.Extensions.Put<UtilBrand>(utilBrand, HttpApiClient, "UtilBrand/EditUtilBrand");
+                    var response = Extensions.Put(utilBrand, HttpApiClient, "UtilBrand/EditUtilBrand");
 
                     CheckStatusCode(response);
 
@@ -590,7 +583,7 @@ namespace DALDARA.API
                     GetSecurityToken();
 
                     //Add utilPcm
-                    var response = Extensions.Extensions.Post<UtilPcm>(utilPcm, HttpApiClient, "UtilPcm/CreateUtilPcm");
+                    var response = Extensions.Post(utilPcm, HttpApiClient, "UtilPcm/CreateUtilPcm");
 
                     CheckStatusCode(response);
 
@@ -617,7 +610,7 @@ namespace DALDARA.API
                 {
                     GetSecurityToken();
 
-                    var response = Extensions.Extensions.Put<UtilPcm>(utilPcm, HttpApiClient, "UtilPcm/EditUtilPcm");
+                    var response = Extensions.Put(utilPcm, HttpApiClient, "UtilPcm/EditUtilPcm");
 
                     CheckStatusCode(response);
 

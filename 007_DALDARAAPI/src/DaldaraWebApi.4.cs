@@ -12,7 +12,6 @@ namespace DALDARA.API
     using Data.Entities.ContentCatalog;
     using Data.Entities.Graph;
     using Data.Entities.Catalog;
-    using Data.Entities.Partners;
     using Data.Entities.Utils.UtilPcmFunction;
 
     public partial class DaldaraWebApi

@@ -230,7 +230,7 @@ namespace DALDARA.API
 					queryParams.Add($"offset={startIndex}");
 					// Sort and direction are sent only together, and only when a sort column is
 					// chosen. With None the server's own order applies.
-					if (sort.Parameter != DataGridSortingParameter.None)
+					if (sort.Parameter != SearchResultsSortParameter.None)
 					{
 						queryParams.Add($"sort={sort.Parameter}");
 						queryParams.Add($"asc={sort.Order}");

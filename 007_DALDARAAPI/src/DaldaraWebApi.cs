@@ -12,6 +12,7 @@ using DALDARA.Data.Entities.Certificates;
 using DALDARA.Data.Entities.File;
 using DALDARA.Data.Entities.Location;
 using DALDARA.Data.Entities.Rights;
+using DALDARA.Data.Entities.Software;
 using DALDARA.Data.Entities.Users;
 using Newtonsoft.Json;
 
@@ -89,19 +90,18 @@ namespace DALDARA.API
             // Stays empty when the body is not an ApiError, so the plain Exception thrown below
             // then has an empty message.
             string message = string.Empty;
-            Stream  stream = response.Content.ReadAsStreamAsync().Result;
+            string body = response.Content.ReadAsStringAsync().Result;
             bool isApiError = false;
             try
             {
-                // Deserializing reads from the stream, so the catch below only sees whatever
-                // remains unread.
-                ApiError apiError = stream.Deserialize<ApiError>();
+                // The body is read once above, so the catch below can still see all of it.
+                ApiError apiError = JsonConvert.DeserializeObject<ApiError>(body);
                 message = apiError.Message;
                 isApiError = true;
             }
             catch
             {
-                string errorResponse = new StreamReader(stream).ReadToEnd();
+                string errorResponse = body;
             }
 
             // ApiException marks an error body the server formatted itself; any other failure
@@ -596,6 +596,158 @@ namespace DALDARA.API
                 catch (Exception ex)
                 {
                     return new ApiResult<IEnumerable<FirmwareWithRights>>(null, ex);
+                }
+            });
+        }
+
+        public Task<IApiResult<bool>> IsPro(int userId)
+        {
+            return Task<IApiResult<bool>>.Factory.StartNew(() =>
+            {
+                try
+                {
+                    HttpResponseMessage response = HttpApiClient.GetAsync($"User/IsPro?userId={userId}").Result;
+
+                    CheckStatusCode(response);
+
+                    bool result = response.Content.ReadAsStreamAsync().Result.Deserialize<bool>();
+
+                    return new ApiResult<bool>(result);
+                }
+                catch (Exception ex)
+                {
+                    return new ApiResult<bool>(false, ex);
+                }
+            });
+        }
+
+        public Task<IApiResult<IEnumerable<LicenseProAddress>>> GetMyActiveLicenseProAddresses()
+        {
+            return Task<IApiResult<IEnumerable<LicenseProAddress>>>.Factory.StartNew(() =>
+            {
+                try
+                {
+                    HttpResponseMessage response = HttpApiClient.GetAsync("LicensePro/GetMyActiveAddresses").Result;
+
+                    CheckStatusCode(response);
+
+                    IEnumerable<LicenseProAddress> result = response.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<LicenseProAddress>>();
+
+                    return new ApiResult<IEnumerable<LicenseProAddress>>(result);
+                }
+                catch (Exception ex)
+                {
+                    return new ApiResult<IEnumerable<LicenseProAddress>>(null, ex);
+                }
+            });
+        }
+
+        public Task<IApiResult<bool>> SendCertificate(int firmwareDownloadId, string email)
+        {
+            return Task<IApiResult<bool>>.Factory.StartNew(() =>
+            {
+                try
+                {
+                    HttpResponseMessage response =
+                        new
+                        {
+                            firmwareDownloadId,
+                            email
+                        }.Post(HttpApiClient, "Certificate/SendCertificate");
+
+                    CheckStatusCode(response);
+
+                    return new ApiResult<bool>(true);
+                }
+                catch (Exception ex)
+                {
+                    return new ApiResult<bool>(false, ex);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Null when the call fails, so the caller can tell a failure from an outdated version.
+        /// </summary>
+        public Task<IApiResult<bool?>> CheckSoftwareIsUpToDate(string version, SoftwareTypes type)
+        {
+            return Task<IApiResult<bool?>>.Factory.StartNew(() =>
+            {
+                try
+                {
+                    HttpResponseMessage response = HttpApiClient.GetAsync($"Software/CheckSoftwareIsUpToDate?version={Uri.EscapeDataString(version)}&type={type}").Result;
+
+                    CheckStatusCode(response);
+
+                    bool result = response.Content.ReadAsStreamAsync().Result.Deserialize<bool>();
+
+                    return new ApiResult<bool?>(result);
+                }
+                catch (Exception ex)
+                {
+                    return new ApiResult<bool?>(null, ex);
+                }
+            });
+        }
+
+        public Task<IApiResult<Software>> GetCurrentSoftwareInfo(SoftwareTypes type)
+        {
+            return Task<IApiResult<Software>>.Factory.StartNew(() =>
+            {
+                try
+                {
+                    HttpResponseMessage response = HttpApiClient.GetAsync($"Software/GetCurrentSoftwareInfo?type={type}").Result;
+
+                    CheckStatusCode(response);
+
+                    Software result = response.Content.ReadAsStreamAsync().Result.Deserialize<Software>();
+
+                    return new ApiResult<Software>(result);
+                }
+                catch (Exception ex)
+                {
+                    return new ApiResult<Software>(null, ex);
+                }
+            });
+        }
+
+        public Task<IApiResult<SoftwareFileInfo>> GetCurrentSoftwareFileInfo(SoftwareTypes type)
+        {
+            return Task<IApiResult<SoftwareFileInfo>>.Factory.StartNew(() =>
+            {
+                try
+                {
+                    HttpResponseMessage response = HttpApiClient.GetAsync($"Software/GetCurrentSoftwareFileInfo?type={type}").Result;
+
+                    CheckStatusCode(response);
+
+                    SoftwareFileInfo result = response.Content.ReadAsStreamAsync().Result.Deserialize<SoftwareFileInfo>();
+
+                    return new ApiResult<SoftwareFileInfo>(result);
+                }
+                catch (Exception ex)
+                {
+                    return new ApiResult<SoftwareFileInfo>(null, ex);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Like DownloadFirmware, the caller owns the returned stream and must dispose it.
+        /// </summary>
+        public Task<IApiResult<Stream>> DownloadCurrentSoftwareFile(SoftwareTypes type)
+        {
+            return Task<IApiResult<Stream>>.Factory.StartNew(() =>
+            {
+                try
+                {
+                    Stream result = HttpApiClient.GetStreamAsync($"Software/GetCurrentSoftwareFile?type={type}").Result;
+
+                    return new ApiResult<Stream>(result);
+                }
+                catch (Exception ex)
+                {
+                    return new ApiResult<Stream>(null, ex);
                 }
             });
         }

@@ -19,8 +19,8 @@ namespace DALDARA.API.Converters
                 var graphForm = (GraphForms)(int)graphFormValue;
                 switch (graphForm)
                 {
-                    case GraphForms.EditorMeasurementGraph: return new EditorMeasurementGraph();
-                    case GraphForms.FileMeasurementGraph: return new FileMeasurementGraph();
+                    case GraphForms.Editor: return new EditorMeasurementGraph();
+                    case GraphForms.File: return new FileMeasurementGraph();
                     default:
                         // Known enum values without a mapped class throw here.
                         throw new ArgumentOutOfRangeException();

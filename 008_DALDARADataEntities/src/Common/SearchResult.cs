@@ -1,5 +1,4 @@
 using System;
-using DALDARA.Data.Entities.Catalog.Interfaces;
 using DALDARA.Data.Entities.File;
 using DALDARA.Data.Entities.Catalog.Specifications;
 using DALDARA.Data.Entities.Utils.UtilPcm;

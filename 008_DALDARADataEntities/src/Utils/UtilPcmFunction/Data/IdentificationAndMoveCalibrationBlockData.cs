@@ -5,7 +5,6 @@ using System.Linq;
 using DALDARA.Data.Entities.Utils.Data;
 using DALDARA.Data.Entities.Utils.Data.IdentificationAndMoveCalibrationBlock;
 using DALDARA.Data.Entities.Utils.Data.Parameters;
-using DALDARA.Data.Entities.Utils.Utils;
 using DALDARA.Data.Entities.Utils.UtilPcm;
 using DALDARA.Data.Entities.Utils.UtilPcmFunction.Result;
 

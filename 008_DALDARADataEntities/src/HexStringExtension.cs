@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace DALDARA.Service.Library
+namespace DALDARA.Data
 {
     public static class HexStringExtension
     {

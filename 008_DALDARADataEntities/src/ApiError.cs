@@ -1,0 +1,7 @@
+namespace DALDARA.Data
+{
+	public class ApiError
+	{
+		public string Message { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace DALDARA.Data.Entities.Catalog.Prices
+{
+	public class PriceChangeBrand
+	{
+		public int Id { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace DALDARA.Data.Entities.Catalog.Prices
+{
+	public enum PriceChangeTypes
+	{
+		Percent,
+		Amount
+	}
+}

@@ -1,0 +1,9 @@
+namespace DALDARA.Data.Entities.Catalog.Specifications
+{
+	public enum ConnectorsRemovingOptions
+	{
+		Required,
+		Optional,
+		Forbidden
+	}
+}

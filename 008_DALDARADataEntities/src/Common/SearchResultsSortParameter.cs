@@ -1,0 +1,9 @@
+namespace DALDARA.Data.Entities.Common
+{
+	public enum SearchResultsSortParameter
+	{
+		None,
+		Name,
+		Price
+	}
+}

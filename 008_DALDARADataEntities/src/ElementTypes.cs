@@ -1,0 +1,11 @@
+namespace DALDARA.Data
+{
+	public enum ElementTypes
+	{
+		Brand,
+		Pcm,
+		Model,
+		Version,
+		Firmware
+	}
+}

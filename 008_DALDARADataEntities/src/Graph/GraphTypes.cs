@@ -1,0 +1,8 @@
+namespace DALDARA.Data.Entities.Graph
+{
+	public enum GraphTypes
+	{
+		Dynapack,
+		STech
+	}
+}

@@ -1,0 +1,7 @@
+namespace DALDARA.Data.Entities.Graph
+{
+	public enum PlaceholderTypes
+	{
+		Text
+	}
+}

@@ -1,0 +1,8 @@
+namespace DALDARA.Data.Entities.InfoRights
+{
+	public enum RightsBasedOn
+	{
+		User,
+		Packet
+	}
+}

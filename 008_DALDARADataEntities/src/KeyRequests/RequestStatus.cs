@@ -1,0 +1,9 @@
+namespace DALDARA.Data.Entities.KeyRequests
+{
+	public enum RequestStatus
+	{
+		New,
+		Completed,
+		Rejected
+	}
+}

@@ -1,0 +1,8 @@
+namespace DALDARA.Data.Entities.Location
+{
+	public class Region
+	{
+		public int Id { get; set; }
+		public string Name { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+namespace DALDARA.Data.Entities.Payments
+{
+	public enum OrderTypes
+	{
+		Firmware,
+		Version,
+		Packet,
+		PacketProlong,
+		UtilFunction
+	}
+}

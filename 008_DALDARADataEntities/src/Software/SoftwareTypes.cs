@@ -1,0 +1,7 @@
+namespace DALDARA.Data.Entities.Software
+{
+	public enum SoftwareTypes
+	{
+		ChipTools
+	}
+}

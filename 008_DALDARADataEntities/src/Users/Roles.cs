@@ -1,0 +1,9 @@
+namespace DALDARA.Data.Entities.Users
+{
+	public enum Roles
+	{
+		Expert,
+		Author,
+		Admin
+	}
+}

@@ -1,0 +1,9 @@
+namespace DALDARA.Data.Entities.Utils.Data.Parameters
+{
+	public enum ParameterDataTypes
+	{
+		Fixed,
+		Float,
+		Relative
+	}
+}

@@ -1,0 +1,6 @@
+namespace DALDARA.Data.Entities.Utils.UtilPcmFunction
+{
+    public class DumpAutoBindPreparationFunction : UtilPcmFunction
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace DALDARA.Data.Entities.Utils.UtilPcmFunction
+{
+    public class UtilPcmFunctionName
+    {
+        public UtilFunctionTypes Type { get; set; }
+        public string Name { get; set; }
+    }
+}
