@@ -65,8 +65,7 @@ namespace DALDARA.Service.Library
 
         /// <summary>
         /// Returns the one connected device, of any kind, whose serial differs from the remembered
-        /// one. GetSenseLock must have stored a serial first, because SequenceEqual throws on a
-        /// null argument.
+        /// one. GetSenseLock must have stored a serial first; without one it finds no second key.
         /// </summary>
         public static bool GetSecondSenseLock(out SenseLockController outSenseLockController)
         {
@@ -76,6 +75,7 @@ namespace DALDARA.Service.Library
             if (connectedDevices == null) return false;
             // Only exactly two connected devices are accepted, so "the other one" is unambiguous.
             if (connectedDevices.Count != 2) return false;
+            if (_currentSerialNumber == null) return false;
 
             if (CommonSenseLockController.GetSerialNumber(connectedDevices[0]).SequenceEqual(_currentSerialNumber))
             {

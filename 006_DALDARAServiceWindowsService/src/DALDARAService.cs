@@ -15,16 +15,16 @@ namespace DALDARA.Service.WindowsService
 
         public DALDARAService()
         {
-           
+            InitializeComponent();
         }
 
         protected override void OnStart(string[] args)
         {
 	        int port;
 			// A missing servicePort setting, or one that is not an integer, falls back to port
-			// 60101.
+			// 16666.
 			if(!Int32.TryParse(ConfigurationManager.AppSettings.Get("servicePort"), out port))
-				port = 60101;
+				port = 16666;
 			_service = new Library.Service(port);
             _service.Start();
         }
