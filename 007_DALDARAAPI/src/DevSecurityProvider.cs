@@ -19,7 +19,7 @@ namespace DALDARA.API
 			_cookieContainer = new CookieContainer();
 			var clientHandler = new HttpClientHandler { CookieContainer = _cookieContainer };
 
-			_serviceBaseUri = $"http://203.0.113.10:40000/Authenticate";
+			_serviceBaseUri = System.Configuration.ConfigurationManager.AppSettings["devSecurityProviderUri"] ?? $"http://203.0.113.10:40000/Authenticate";
 			// The base address ends with Authenticate and has no trailing slash, so relative paths
 			// replace that last segment.
 			_serviceHttpClient = new HttpClient(clientHandler) { BaseAddress = new Uri(_serviceBaseUri) };
