@@ -37,7 +37,7 @@ namespace DALDARA.ChipTools
 
         public ElementTypes NodeType { get; set; }
 
-        public UtilPcmFunction.UtilFunctionTypes UtilFunctionType { get; set; }
+        public Data.Entities.Utils.UtilPcmFunction.UtilFunctionTypes UtilFunctionType { get; set; }
 
         public string Description { get; set; }
     }

@@ -304,6 +304,8 @@ namespace DALDARA.ChipTools
 			_supportedFlashersLabeledTextBox.Hide();
 			_checkSumLabeledTextBox.Hide();
 			_calibrationsLabeledTextBox.Hide();
+			_calibrationBlockLabeledTextBox.Hide();
+			utilLinkLabel.Hide();
 			guideOffsetLabel.Hide();
 			guideGroupBox.Hide();
 			_necessarilyLabeledTextBox.Hide();
@@ -599,7 +601,7 @@ namespace DALDARA.ChipTools
 				default: ChangeDownloadButtonState(true);
 					break;
 				}
-			});
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 		}
 
 		private void AskAndDownloadCertificate(int firmwareDownloadId, string validationCode)
