@@ -110,7 +110,7 @@ namespace DALDARA.ChipTools
             {
                 if (t.Result.HasError || !t.Result.Result)
                 {
-                    NotifyOperationCustom(operation.OnFailText + ": " + t.Result.Exception?.GetBaseException().Message, Color.Red);
+                    NotifyOperationFail(operation, t.Result.Exception?.GetBaseException().Message);
                     return Task.FromResult(0);
                 }
 
@@ -154,6 +154,14 @@ namespace DALDARA.ChipTools
         public void NotifyOperationFail(Operation operation)
         {
             NotifyOperationCustom(operation.OnFailText, Color.Red);
+        }
+
+        /// <summary>
+        /// The fail text with the reason after it.
+        /// </summary>
+        internal void NotifyOperationFail(Operation operation, string reason)
+        {
+            NotifyOperationCustom(operation.OnFailText + ": " + reason, Color.Red);
         }
 
         public void NotifyOperationCancel(Operation operation)
@@ -432,7 +440,7 @@ namespace DALDARA.ChipTools
             {
                 if (block.BlockOffset < 0 || block.BlockLength < 0 || block.BlockOffset + block.BlockLength > Math.Min(original.Length, modified.Length))
                 {
-                    NotifyOperationCustom(operation.OnFailText + ": " + ApplyErrors.BlockIsOutOfRange(), Color.Red);
+                    NotifyOperationFail(operation, ApplyErrors.BlockIsOutOfRange());
                     return false;
                 }
 
@@ -445,7 +453,7 @@ namespace DALDARA.ChipTools
             }
             catch (Exception ex)
             {
-                NotifyOperationCustom(operation.OnFailText + ": " + ex.Message, Color.Red);
+                NotifyOperationFail(operation, ex.Message);
                 return false;
             }
 
@@ -462,7 +470,7 @@ namespace DALDARA.ChipTools
                 .FunctionData.FirstOrDefault(x => x.DumpSize == dumpLength);
             if (functionData == null)
             {
-                NotifyOperationCustom($"{operation.OnFailText}: нет данных функции для дампа размером {dumpLength} байт", Color.Red);
+                NotifyOperationFail(operation, $"нет данных функции для дампа размером {dumpLength} байт");
             }
 
             return functionData;
@@ -505,7 +513,7 @@ namespace DALDARA.ChipTools
             }
             catch (Exception ex)
             {
-                NotifyOperationCustom(operation.OnFailText + ": " + ex.Message, Color.Red);
+                NotifyOperationFail(operation, ex.Message);
                 return null;
             }
         }
@@ -515,7 +523,7 @@ namespace DALDARA.ChipTools
             FunctionApplyResult<IEnumerable<ParameterResult>> result = new IdentificationProcessor().Process(context);
             if (!result.IsSuccessful)
             {
-                NotifyOperationCustom(operation.OnFailText + ": " + result.Reason, Color.Red);
+                NotifyOperationFail(operation, result.Reason);
                 return null;
             }
 

@@ -562,17 +562,22 @@ namespace DALDARA.Backend.Stub
 			return Convert.FromBase64String((string)Find("Files", (int)firmware["FileId"])["Base64"]);
 		}
 
-		private JObject FirmwareFileInfo(JObject download)
+		private string FirmwareFileName(JObject download)
 		{
 			var firmware = Find("Firmwares", (int)download["FirmwareId"]);
+			return (string)firmware["FullName"] + (string)firmware["Extension"];
+		}
+
+		private JObject FirmwareFileInfo(JObject download)
+		{
 			var bytes = FirmwareBytes(download);
 			string hash;
 			using (var md5 = MD5.Create())
 				hash = BitConverter.ToString(md5.ComputeHash(bytes)).Replace("-", string.Empty);
-			return new JObject { ["FileLength"] = bytes.LongLength, ["FullName"] = (string)firmware["FullName"] + (string)firmware["Extension"], ["Hash"] = hash };
+			return new JObject { ["FileLength"] = bytes.LongLength, ["FullName"] = FirmwareFileName(download), ["Hash"] = hash };
 		}
 
-		private FileAnswer FirmwareFile(JObject download) => new FileAnswer { Bytes = FirmwareBytes(download), FileName = (string)FirmwareFileInfo(download)["FullName"] };
+		private FileAnswer FirmwareFile(JObject download) => new FileAnswer { Bytes = FirmwareBytes(download), FileName = FirmwareFileName(download) };
 
 		private JObject CertifiedDownload(int id)
 		{
