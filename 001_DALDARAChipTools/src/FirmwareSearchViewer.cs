@@ -114,6 +114,9 @@ namespace DALDARA.ChipTools
 			_mainForm.Closing += MainFormOnClosing;
 			InitializeComponent();
 			Size = new Size(Width, 600);
+			// Under Mono, hidden anchored controls keep their place in the 1307 px design when the window
+			// shrinks above; the ones that start hidden go just under "Скачать без сертификата", as designed.
+			downloadButton.Top = buyLinkLabel.Top = firmwareRequestLinkLabel.Top = downloadNoCertificateButton.Bottom + 3;
 			descriptionTextBox.Height = 120;
 			
 			_supportedFlashersLabeledTextBox = new LabeledTextBox(supportedFlashersLabel, supportedFlashersTextBox);

@@ -596,6 +596,7 @@ namespace DALDARA.ChipTools
             splitContainer.Panel2.Controls.Add(oneFirmwareFunctionApplier);
             splitContainer.Panel2.Controls.Add(descriptionTextBox);
             splitContainer.Dock = DockStyle.Fill;
+            splitContainer.Size = new Size(900, 554);
             splitContainer.SplitterDistance = 280;
 
             ClientSize = new Size(900, 600);

@@ -20,15 +20,15 @@ namespace ControlsExample
             var offsetLengthData = new OffsetLengthData { BlockOffset = 0x1000, BlockLength = 0x800 };
             var offsetData = new OffsetParameters.OffsetParametersData { BlockStart = 0x200, BlockEnd = 0x3FF };
 
-            var form = new Form { Text = "DALDARA.Controls example", ClientSize = new Size(520, 330) };
-            var offsetLengthGroup = new GroupBox { Text = "OffsetLengthParameters", Location = new Point(8, 8), Size = new Size(504, 110) };
+            var form = new Form { Text = "DALDARA.Controls example", ClientSize = new Size(520, 340) };
+            var offsetLengthGroup = new GroupBox { Text = "OffsetLengthParameters", Location = new Point(8, 8), Size = new Size(504, 140) };
             var offsetLengthParameters = new OffsetLengthParameters { Dock = DockStyle.Fill };
             offsetLengthGroup.Controls.Add(offsetLengthParameters);
-            var offsetGroup = new GroupBox { Text = "OffsetParameters", Location = new Point(8, 124), Size = new Size(504, 90) };
+            var offsetGroup = new GroupBox { Text = "OffsetParameters", Location = new Point(8, 156), Size = new Size(504, 100) };
             var offsetParameters = new OffsetParameters { Dock = DockStyle.Fill };
             offsetGroup.Controls.Add(offsetParameters);
-            var dataLabel = new Label { Location = new Point(8, 222), Size = new Size(400, 60) };
-            var showButton = new Button { Text = "Показать", Location = new Point(420, 222), Size = new Size(92, 26) };
+            var dataLabel = new Label { Location = new Point(8, 264), Size = new Size(400, 60) };
+            var showButton = new Button { Text = "Показать", Location = new Point(420, 264), Size = new Size(92, 26) };
 
             Action show = () => dataLabel.Text =
                 string.Format("OffsetLengthData: BlockOffset = 0x{0:X}, BlockLength = {1} ({2})\nOffsetParametersData: BlockStart = 0x{3:X}, BlockEnd = 0x{4:X}",

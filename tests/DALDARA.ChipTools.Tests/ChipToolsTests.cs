@@ -99,18 +99,29 @@ namespace DALDARA.ChipTools.Tests
 			Assert.Equal("Finds the firmware", Field<TextBox>(_mainForm, "descriptionTextBox").Text);
 			Assert.True(IsShown(Field<Control>(_mainForm, "oneFirmwareFunctionApplier")));
 			Assert.False(IsShown(Field<Control>(_mainForm, "identificationAndMoveFunctionApplier")));
+			// The applier side of the window leaves the transfer applier its designed width (525 px).
+			var splitContainer = Field<SplitContainer>(_mainForm, "splitContainer");
+			Assert.True(splitContainer.Width - splitContainer.SplitterDistance - splitContainer.SplitterWidth >= 525);
 		}
 
 		[Fact]
 		public void IdentifiedFirmwareIsSearchedAndShown()
 		{
+			MarkBought(1);
 			ImportIdentification();
 			Identify("21129-1411020-32");
 
 			var viewer = WaitFor(() => Application.OpenForms.OfType<FirmwareSearchViewer>().FirstOrDefault());
-			var names = Field<DataGridView>(viewer, "firmwaresDataGridView").Rows.Cast<DataGridViewRow>().Select(x => (string)x.Cells[0].Value);
-			Assert.Equal(new[] { "Lada Vesta 21129-1411020-32 Stage 1", "Lada Vesta 21129-1411020-32 Stock" }, names.OrderBy(x => x));
+			var grid = Field<DataGridView>(viewer, "firmwaresDataGridView");
+			var rows = grid.Rows.Cast<DataGridViewRow>().ToList();
+			Assert.Equal(new[] { "Lada Vesta 21129-1411020-32 Stage 1", "Lada Vesta 21129-1411020-32 Stock" }, rows.Select(x => (string)x.Cells[0].Value).OrderBy(x => x));
 			Assert.Equal("Поиск прошивок выполнен", WaitForStatus("Поиск прошивок выполнен"));
+
+			// The bought firmware offers "Скачать", the unbought one the buy link, both where a mouse reaches them.
+			grid.CurrentCell = rows.Single(x => x.Cells[0].Value.Equals("Lada Vesta 21129-1411020-32 Stage 1")).Cells[0];
+			Assert.True(IsInsideClientArea(viewer, Field<Button>(viewer, "downloadButton")));
+			grid.CurrentCell = rows.Single(x => x.Cells[0].Value.Equals("Lada Vesta 21129-1411020-32 Stock")).Cells[0];
+			Assert.True(IsInsideClientArea(viewer, Field<LinkLabel>(viewer, "buyLinkLabel")));
 		}
 
 		[Fact]
@@ -370,6 +381,11 @@ namespace DALDARA.ChipTools.Tests
 		private static bool IsShown(Control control)
 		{
 			return (bool)typeof(Control).GetField("is_visible", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+		}
+
+		private static bool IsInsideClientArea(Form form, Control control)
+		{
+			return control.Visible && form.ClientRectangle.Contains(form.RectangleToClient(control.RectangleToScreen(control.ClientRectangle)));
 		}
 
 		#endregion
