@@ -356,7 +356,7 @@ namespace DALDARA.ChipTools
             NotifyOperationStart(operation);
             return Api.SearchByIdentificators(identificators).ContinueWith(t =>
             {
-                // The API gives no result at all when the answer holds no firmware section.
+                // The result has no value when the answer holds no firmware section.
                 var result = t.Result;
                 if (result != null && result.HasError)
                 {

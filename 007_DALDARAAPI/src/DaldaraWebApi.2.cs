@@ -78,12 +78,12 @@ namespace DALDARA.API
                 {
                     // The filter parameter is always first and always present, even when empty, so
                     // the other parameters can be appended after it with "&".
-                    List<string> queryString = new List<string> { !String.IsNullOrEmpty(searchString) ? "filter=" + searchString : "filter=" };
+                    List<string> queryString = new List<string> { !String.IsNullOrEmpty(searchString) ? "filter=" + Uri.EscapeDataString(searchString) : "filter=" };
                     // Optional filters are added only when they have a value, so an omitted
                     // parameter leaves that filter unset rather than set to false or zero.
                     if (bought != null) queryString.Add($"isOwned={bought}");
-                    if (fromPrice != null) queryString.Add($"priceFrom={fromPrice}");
-                    if (toPrice != null) queryString.Add($"priceTo={toPrice}");
+                    if (fromPrice != null) queryString.Add(FormattableString.Invariant($"priceFrom={fromPrice}"));
+                    if (toPrice != null) queryString.Add(FormattableString.Invariant($"priceTo={toPrice}"));
                     // Each requested element type becomes its own flag, for example Brand and
                     // Firmware give byBrand=true&byFirmware=true.
                     foreach (ElementTypes element in elements)
@@ -217,10 +217,10 @@ namespace DALDARA.API
             {
                 try
                 {
-                    List<string> queryString = new List<string> { !String.IsNullOrEmpty(searchString) ? "filter=" + searchString : "filter=" };
+                    List<string> queryString = new List<string> { !String.IsNullOrEmpty(searchString) ? "filter=" + Uri.EscapeDataString(searchString) : "filter=" };
                     if (bought != null) queryString.Add($"isOwned={bought}");
-                    if (fromPrice != null) queryString.Add($"priceFrom={fromPrice}");
-                    if (toPrice != null) queryString.Add($"priceTo={toPrice}");
+                    if (fromPrice != null) queryString.Add(FormattableString.Invariant($"priceFrom={fromPrice}"));
+                    if (toPrice != null) queryString.Add(FormattableString.Invariant($"priceTo={toPrice}"));
                     // Only one element type is requested, which is why a single SearchResults is
                     // expected back.
                     queryString.Add($"by{element}=true");
@@ -352,9 +352,9 @@ namespace DALDARA.API
         {
             return Task<IApiResult<SearchResults>>.Factory.StartNew(() =>
             {
-                // Stays null unless the response holds a firmware section, so a successful call
-                // without firmwares returns null rather than an ApiResult.
-                IApiResult<SearchResults> results = null;
+                // Stays without a value unless the response holds a firmware section, so a
+                // successful call without firmwares returns a result whose Result is null.
+                IApiResult<SearchResults> results = new ApiResult<SearchResults>(null);
                 try
                 {
                     var parameters = new List<string>();

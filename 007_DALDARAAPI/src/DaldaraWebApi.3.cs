@@ -434,10 +434,9 @@ namespace DALDARA.API
                             result = new ApiResult<IEnumerable<UtilBrand>>(null, true);
                         }
 
-                        // This check also covers a cancellation that arrives after the wait
-                        // returns. In that case result stays null, because the catch above did not
-                        // run, and null is what gets returned.
-                        if (!cancellationToken.IsCancellationRequested)
+                        // The response is read whenever the wait finished, also when a cancellation
+                        // arrives after the wait returns.
+                        if (result == null)
                         {
                             // The wait has already finished here, so reading Result does not
                             // block. A faulted request rethrows here and lands in the outer catch.

@@ -43,13 +43,13 @@ namespace DALDARA.API
                     }
                     catch (OperationCanceledException)
                     {
-                        // This result is the one returned only because the check below skips
-                        // reading the response once cancellation has been requested.
+                        // This result is the one returned because the check below skips reading
+                        // the response once the wait was cancelled.
                         result = new ApiResult<FileData>(null, true);
                     }
-                    // After a cancel, task.Result would block or throw, so the response is read
-                    // only when no cancel was requested.
-                    if (!cancellationToken.IsCancellationRequested)
+                    // After a cancelled wait, task.Result would block or throw, so the response is
+                    // read only when the wait finished.
+                    if (result == null)
                     {
                         var response = task.Result;
                         CheckStatusCode(response);
@@ -96,9 +96,9 @@ namespace DALDARA.API
                     if (isStock.HasValue)
                         queryParams.Add($"isStock={isStock}");
                     if (fromPrice.HasValue)
-                        queryParams.Add($"priceFrom={fromPrice}");
+                        queryParams.Add(FormattableString.Invariant($"priceFrom={fromPrice}"));
                     if (toPrice.HasValue)
-                        queryParams.Add($"priceTo={toPrice}");
+                        queryParams.Add(FormattableString.Invariant($"priceTo={toPrice}"));
                     foreach (var element in elements)
                     {
                         // The enum member name forms the flag, so ElementTypes.Brand becomes
@@ -220,9 +220,9 @@ namespace DALDARA.API
 					if (isStock.HasValue)
 						queryParams.Add($"isStock={isStock}");
 					if (fromPrice.HasValue)
-						queryParams.Add($"priceFrom={fromPrice}");
+						queryParams.Add(FormattableString.Invariant($"priceFrom={fromPrice}"));
 					if (toPrice.HasValue)
-						queryParams.Add($"priceTo={toPrice}");
+						queryParams.Add(FormattableString.Invariant($"priceTo={toPrice}"));
 					// Only the requested group flag is sent, so normally only one of the blocks
 					// below fills the collection.
 					queryParams.Add($"by{element}=true");

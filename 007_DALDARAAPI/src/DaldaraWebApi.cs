@@ -87,8 +87,8 @@ namespace DALDARA.API
                 throw new SecurityException();
             }
 
-            // Stays empty when the body is not an ApiError, so the plain Exception thrown below
-            // then has an empty message.
+            // Becomes the whole body when the body is not an ApiError, for the plain Exception
+            // thrown below.
             string message = string.Empty;
             string body = response.Content.ReadAsStringAsync().Result;
             bool isApiError = false;
@@ -101,7 +101,7 @@ namespace DALDARA.API
             }
             catch
             {
-                string errorResponse = body;
+                message = body;
             }
 
             // ApiException marks an error body the server formatted itself; any other failure

@@ -525,6 +525,9 @@ namespace DALDARA.Backend.Stub
 		private JObject SearchByIdentificators(Request r)
 		{
 			var ids = r.Query.AllKeys.Where(k => k != null && k.StartsWith("ids[")).Select(k => r.Query[k]).ToList();
+			// Like a search with no by-flag, a request without ids answers no section.
+			if (ids.Count == 0)
+				return new JObject();
 			var found = Rows("Firmwares").Where(f => (f["Identificators"] ?? new JArray()).Any(i => ids.Contains((string)i, StringComparer.OrdinalIgnoreCase))).ToList();
 			return new JObject { ["Firmwares"] = new JObject { ["Result"] = new JArray(found.Select(x => Wrap("Firmwares", x))), ["TotalCount"] = found.Count } };
 		}

@@ -157,6 +157,8 @@ namespace DALDARA.API.Tests
 			Assert.Equal(("Bosch", "ME17.9.7", "Lada Vesta", "21129-1411020-32"), (vesta.BrandName, vesta.PcmName, vesta.ModelName, vesta.VersionName));
 			Assert.Equal((4096L, ".bin", "Tuner Lab", false), (vesta.Size.Value, vesta.Extension, vesta.Author.FullName, vesta.Bought || vesta.CanBeDownloaded));
 			Assert.Empty(Ok(_api.GetFirstSearchResults(all, "Lada", true, null, null)).SelectMany(r => r.SearchResults));
+			// The text is sent whole, with its "&".
+			Assert.Equal(0, Ok(_api.GetFirstSearchResults(all, "Vesta & Granta", null, null, null)).Single(r => r.ElementType == ElementTypes.Firmware).ResultsCount);
 
 			// Price ascending: 300, 1000, 1200, 1500; the page from 1 of 2 is firmwares 4 and 3.
 			var page = Ok(_api.GetSearchResults(ElementTypes.Firmware, "Lada", 1, 2, null, null, null,
@@ -164,9 +166,22 @@ namespace DALDARA.API.Tests
 			Assert.Equal(new[] { 4, 3 }, page.Results.Select(r => r.Id));
 			Assert.Equal(new[] { 1, 3, 4 }, Ok(_api.GetSearchResults(ElementTypes.Firmware, "Lada", 0, 10, null, 1000m, null,
 				new SearchResultsSort(SearchResultsSortParameter.None, true))).Results.Select(r => r.Id).OrderBy(x => x));
+			// A fractional price is sent with a point whatever the culture.
+			var culture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
+			System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+			try
+			{
+				Assert.Equal(new[] { 2, 4 }, Ok(_api.GetSearchResults(ElementTypes.Firmware, "Lada", 0, 10, null, null, 1000.5m,
+					new SearchResultsSort(SearchResultsSortParameter.None, true))).Results.Select(r => r.Id).OrderBy(x => x));
+			}
+			finally
+			{
+				System.Globalization.CultureInfo.DefaultThreadCurrentCulture = culture;
+			}
 
 			Assert.Equal(new[] { 1, 2 }, Ok(_api.SearchByIdentificators(new[] { "21129-1411020-32" })).Results.Select(r => r.Id));
 			Assert.Empty(Ok(_api.SearchByIdentificators(new[] { "UNKNOWN" })).Results);
+			Assert.Null(Ok(_api.SearchByIdentificators(new string[0])));
 
 			var admin = Ok(_api.GetFirstAdminSearchResults(new List<ElementTypes> { ElementTypes.Firmware, ElementTypes.Version }, "Stage", false, null, null)).ToList();
 			Assert.Equal(3, admin.Single(r => r.ElementType == ElementTypes.Firmware).ResultsCount);

@@ -44,6 +44,8 @@ namespace DALDARA.Data.Tests
 					new RelativeParameterData { Name = "after", BlockOffset = 0, BlockLength = long.MaxValue, Regex = "VER:", Offset = 0, Length = 4 },
 					new RelativeParameterData { Name = "before", BlockOffset = 0, BlockLength = long.MaxValue, Regex = "yy", Offset = -8, Length = 8 },
 					new RelativeParameterData { Name = "outside", BlockOffset = 0, BlockLength = long.MaxValue, Regex = "SW=", Offset = 5, Length = 4 },
+					// The match is the "12" before "zz"; an earlier "12" stands after "HEAD".
+					new RelativeParameterData { Name = "matched", BlockOffset = 0, BlockLength = long.MaxValue, Regex = "12(?=z)", Offset = -2, Length = 2 },
 				});
 
 			Assert.Equal("12345678", values["fixed"]);
@@ -53,6 +55,7 @@ namespace DALDARA.Data.Tests
 			Assert.Equal("AB12", values["after"]);
 			Assert.Equal("12345678", values["before"]);
 			Assert.Equal(string.Empty, values["outside"]);
+			Assert.Equal("AB", values["matched"]);
 		}
 
 		[Fact]
@@ -174,6 +177,8 @@ namespace DALDARA.Data.Tests
 			Assert.IsType<IdentificationFunction>(functions[0]);
 			Assert.Equal("id", functions[0].Name);
 			Assert.IsType<IdentificationAndMoveCalibrationBlockFunction>(functions[1]);
+			Assert.Equal(new UtilPcmFunction[] { null }, Json("[null]").Deserialize<IEnumerable<UtilPcmFunction>>());
+			Assert.Null(Json("null").Deserialize<MeasurementGraph>());
 			Assert.ThrowsAny<System.Exception>(() => Json("[{\"Id\":1,\"Type\":99}]").Deserialize<IEnumerable<UtilPcmFunction>>().ToList());
 		}
 	}

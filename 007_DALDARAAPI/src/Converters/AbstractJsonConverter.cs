@@ -20,6 +20,8 @@ namespace DALDARA.API.Converters
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            if (reader.TokenType == JsonToken.Null)
+                return null;
             // The whole object is loaded first so the discriminator can be read before any
             // property is bound.
             JObject jObject = JObject.Load(reader);

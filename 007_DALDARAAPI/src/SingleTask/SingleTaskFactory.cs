@@ -17,25 +17,28 @@ namespace DALDARA.API.SingleTask
 			var type = typeof(T);
 			SingleTaskWrapper<T> task;
 
-			// The check and the later store are separate steps, so two concurrent calls for the
-			// same T can both start tasks.
-			if (_tasks.ContainsKey(typeof(T)))
+			// The check and the later store are one step under the lock, so two concurrent calls
+			// for the same T cannot both keep their tasks.
+			lock (_tasks)
 			{
-				var prevTask = _tasks[type];
-				// Cancellation only signals the token; the earlier task stops only if its function
-				// watches the token or it had not started yet.
-				prevTask.CancellationTokenSource.Cancel();
+				if (_tasks.ContainsKey(typeof(T)))
+				{
+					var prevTask = _tasks[type];
+					// Cancellation only signals the token; the earlier task stops only if its function
+					// watches the token or it had not started yet.
+					prevTask.CancellationTokenSource.Cancel();
 
-				_tasks.TryRemove(type, out prevTask);
+					_tasks.TryRemove(type, out prevTask);
+				}
+
+				var cancellationTokenSource = new System.Threading.CancellationTokenSource();
+
+				// The token is also passed as the state object, so the function receives it as its
+				// argument and can check it.
+				task = new SingleTaskWrapper<T>(Task<T>.Factory.StartNew(function, cancellationTokenSource.Token, cancellationTokenSource.Token), cancellationTokenSource);
+
+				_tasks[type] = task;
 			}
-
-			var cancellationTokenSource = new System.Threading.CancellationTokenSource();
-
-			// The token is also passed as the state object, so the function receives it as its
-			// argument and can check it.
-			task = new SingleTaskWrapper<T>(Task<T>.Factory.StartNew(function, cancellationTokenSource.Token, cancellationTokenSource.Token), cancellationTokenSource);
-
-			_tasks[type] = task;
 
 			return task.Task;
 		}

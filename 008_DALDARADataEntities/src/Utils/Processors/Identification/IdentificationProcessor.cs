@@ -176,9 +176,8 @@ namespace DALDARA.Data.Entities.Utils.Processors.Identification
                     if (match.Success)
                     {
                         var matchValue = match.Value;
-                        // This is the position of the first occurrence of the matched text.
-                        var valueInd =
-                            res.IndexOf(matchValue, StringComparison.Ordinal);
+                        // This is the position of the match itself.
+                        var valueInd = match.Index;
                         // Положительный Offset - добавляем к длине
                         var wordInd = relativeParameter.Offset < 0 ? valueInd + relativeParameter.Offset : valueInd + matchValue.Length + relativeParameter.Offset;
                         // A word falling outside the buffer is not an error. The value simply
