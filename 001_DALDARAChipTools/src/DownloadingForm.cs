@@ -98,10 +98,6 @@ namespace DALDARA.ChipTools
                     return;
                 }
 
-                // Success is reported before the hash check, so a corrupt transfer still reports
-                // success first.
-                _form.NotifyOperationSuccess(_operation);
-
                 if (!Hasher.Check(_firmware, _hash))
                 {
                     _form.NotifyOperationCustom("Прошивка была повреждена в ходе передачи", System.Drawing.Color.Black);
@@ -109,9 +105,11 @@ namespace DALDARA.ChipTools
                 }
                 else
                 {
+                    // Success is reported only once the transfer passed the hash check.
+                    _form.NotifyOperationSuccess(_operation);
                     _form.Invoke(new MethodInvoker(() =>
                     {
-                        var dialog = new SaveFileDialog();
+                        using var dialog = new SaveFileDialog();
                         dialog.DefaultExt = Path.GetExtension(_firmwareName);
                         // Only add an extension when the firmware name has one.
                         if (dialog.DefaultExt.Length > 0)
@@ -121,7 +119,16 @@ namespace DALDARA.ChipTools
                         dialog.FileName = _firmwareName;
                         if (dialog.ShowDialog() == DialogResult.OK)
                         {
-                            File.WriteAllBytes(dialog.FileName, _firmware);
+                            try
+                            {
+                                File.WriteAllBytes(dialog.FileName, _firmware);
+                            }
+                            catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException)
+                            {
+                                // The file could not be written: the save failed and None is the result.
+                                _form.NotifyOperationFail(_operation, exception.Message);
+                                return;
+                            }
 
                             // Reads the written file back and hashes it again to catch changes
                             // made while saving.

@@ -544,8 +544,8 @@ namespace DALDARA.ChipTools
 				task = _mainForm.Api.PrepareFirmwareNoCertificate(firmwareId, customEncryptedFirmwareId);
 			}
 
-			// The continuations run off the UI thread, so forms that must be shown on it are
-			// reached through Invoke.
+			// The first continuation runs off the UI thread, so forms that must be shown on it are
+			// reached through Invoke; the second runs on the UI thread.
 			task?.ContinueWith(t =>
 			{
 				IApiResult<FirmwareDownloadInfo> result = t.Result;
@@ -770,6 +770,8 @@ namespace DALDARA.ChipTools
 
 		protected override void Dispose(bool disposing)
 		{
+			// A viewer closed by the user no longer waits for the main form to close.
+			_mainForm.Closing -= MainFormOnClosing;
 			if (disposing && components != null)
 			{
 				components.Dispose();

@@ -65,8 +65,9 @@ namespace DALDARA.Controls
                 row.Cells[(int)dumpType].Value = parameterResult.Value;
             }
 
-            // With no rows the loop never runs and the button ends up enabled.
-            bool isEnabledApplyButton = true;
+            // Applying needs the modified results; with no rows after them the loop never runs and
+            // the button ends up enabled.
+            bool isEnabledApplyButton = dumpType == DumpTypes.Modified;
 
             foreach (DataGridViewRow row in parametersDataGridView.Rows)
             {

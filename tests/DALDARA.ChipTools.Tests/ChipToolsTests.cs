@@ -120,8 +120,16 @@ namespace DALDARA.ChipTools.Tests
 			// The bought firmware offers "Скачать", the unbought one the buy link, both where a mouse reaches them.
 			grid.CurrentCell = rows.Single(x => x.Cells[0].Value.Equals("Lada Vesta 21129-1411020-32 Stage 1")).Cells[0];
 			Assert.True(IsInsideClientArea(viewer, Field<Button>(viewer, "downloadButton")));
+			// Stage 1 names its calibration block and its util page; the stock firmware after it has neither.
+			Assert.True(IsShown(Field<Control>(viewer, "calibrationBlockOffsetTextBox")) && IsShown(Field<Control>(viewer, "utilLinkLabel")));
 			grid.CurrentCell = rows.Single(x => x.Cells[0].Value.Equals("Lada Vesta 21129-1411020-32 Stock")).Cells[0];
 			Assert.True(IsInsideClientArea(viewer, Field<LinkLabel>(viewer, "buyLinkLabel")));
+			Assert.False(IsShown(Field<Control>(viewer, "calibrationBlockOffsetTextBox")) || IsShown(Field<Control>(viewer, "utilLinkLabel")));
+
+			// A closed viewer is no longer held by the main form's Closing event.
+			viewer.Close();
+			var events = (System.ComponentModel.EventHandlerList)typeof(System.ComponentModel.Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_mainForm);
+			Assert.Null(events[typeof(Form).GetField("ClosingEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)]);
 		}
 
 		[Fact]
@@ -182,6 +190,24 @@ namespace DALDARA.ChipTools.Tests
 		}
 
 		[Fact]
+		public void DownloadFromTheViewerSavesTheFirmwareOrReportsTheFailedSave()
+		{
+			MarkBought(1);
+			ImportIdentification();
+			Identify("21129-1411020-32");
+			var viewer = WaitFor(() => Application.OpenForms.OfType<FirmwareSearchViewer>().FirstOrDefault());
+			var grid = Field<DataGridView>(viewer, "firmwaresDataGridView");
+			grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(x => x.Cells[0].Value.Equals("Lada Vesta 21129-1411020-32 Stage 1")).Cells[0];
+
+			// /proc takes no new files; the second download saves into the test's folder.
+			string saved = Path.Combine(_folder, "saved.bin");
+			Assert.StartsWith("ОШИБКА: Скачивание прошивки не выполнено: ", DownloadAndSaveAs(viewer, "/proc/firmware.bin"));
+			Assert.Equal("Скачивание прошивки выполнено", DownloadAndSaveAs(viewer, saved));
+			var download = _mainForm.Api.PrepareFirmwareNoCertificate(1, null).Result.Result;
+			Assert.True(Hasher.Check(saved, _mainForm.Api.GetFirmwareFileInfo(download.FirmwareDownloadId).Result.Result.Hash.ToByteArray()));
+		}
+
+		[Fact]
 		public void CertificateDialogsGiveTheCertificateAndSaveItsFile()
 		{
 			var pppForm = new PPPForm("Lada", "Vesta", new DaldaraUser { PhoneNumber = "+79990001122" }, true,
@@ -230,6 +256,42 @@ namespace DALDARA.ChipTools.Tests
 		}
 
 		#region Helpers
+
+		/// <summary>
+		/// Clicks "Скачать без сертификата" and, in the save dialog that follows, saves as the path; returns the status
+		/// line once the download form has closed. The download form must live on this, the UI, thread.
+		/// </summary>
+		private string DownloadAndSaveAs(FirmwareSearchViewer viewer, string path)
+		{
+			bool onUiThread = true, closed = false;
+			// A download form that is still open after the save is closed at this time.
+			var until = DateTime.Now.AddSeconds(20);
+			using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+			{
+				timer.Tick += (sender, e) =>
+				{
+					foreach (var form in Application.OpenForms.OfType<DownloadingForm>())
+					{
+						onUiThread &= !form.InvokeRequired;
+						form.FormClosed += (s, a) => closed = true;
+						if (DateTime.Now > until)
+							form.Close();
+					}
+					var dialogForm = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "DialogForm");
+					if (dialogForm != null)
+					{
+						var dialog = Field<SaveFileDialog>(dialogForm, "owner");
+						((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = path;
+						((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+					}
+				};
+				timer.Start();
+				Call(viewer, "downloadNoCertificateButton_Click", null, EventArgs.Empty);
+				WaitFor(() => closed ? "closed" : null);
+			}
+			Assert.True(onUiThread);
+			return _mainForm.Controls.OfType<StatusStrip>().Single().Items["statusLabel"].Text;
+		}
 
 		private void ImportIdentification()
 		{

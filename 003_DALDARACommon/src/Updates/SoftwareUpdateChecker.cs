@@ -59,7 +59,7 @@ namespace DALDARA.Common.Updates
                     // rather than propagating.
                     try
                     {
-                        var updatingForm = new UpdatingForm(_form, _api, _softwareType, fileInfo.FileLength, fileInfo.FileName, info.Instructions);
+                        using var updatingForm = new UpdatingForm(_form, _api, _softwareType, fileInfo.FileLength, fileInfo.FileName, info.Instructions);
                         updatingForm.ShowDialog();
                         downloaded = updatingForm.UpdateDownloaded;
                     }
