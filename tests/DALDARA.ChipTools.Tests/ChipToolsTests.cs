@@ -107,11 +107,7 @@ namespace DALDARA.ChipTools.Tests
 		[Fact]
 		public void IdentifiedFirmwareIsSearchedAndShown()
 		{
-			MarkBought(1);
-			ImportIdentification();
-			Identify("21129-1411020-32");
-
-			var viewer = WaitFor(() => Application.OpenForms.OfType<FirmwareSearchViewer>().FirstOrDefault());
+			var viewer = IdentifyVestaWithStage1Bought();
 			var grid = Field<DataGridView>(viewer, "firmwaresDataGridView");
 			var rows = grid.Rows.Cast<DataGridViewRow>().ToList();
 			Assert.Equal(new[] { "Lada Vesta 21129-1411020-32 Stage 1", "Lada Vesta 21129-1411020-32 Stock" }, rows.Select(x => (string)x.Cells[0].Value).OrderBy(x => x));
@@ -192,10 +188,7 @@ namespace DALDARA.ChipTools.Tests
 		[Fact]
 		public void DownloadFromTheViewerSavesTheFirmwareOrReportsTheFailedSave()
 		{
-			MarkBought(1);
-			ImportIdentification();
-			Identify("21129-1411020-32");
-			var viewer = WaitFor(() => Application.OpenForms.OfType<FirmwareSearchViewer>().FirstOrDefault());
+			var viewer = IdentifyVestaWithStage1Bought();
 			var grid = Field<DataGridView>(viewer, "firmwaresDataGridView");
 			grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(x => x.Cells[0].Value.Equals("Lada Vesta 21129-1411020-32 Stage 1")).Cells[0];
 
@@ -256,6 +249,17 @@ namespace DALDARA.ChipTools.Tests
 		}
 
 		#region Helpers
+
+		/// <summary>
+		/// Buys Stage 1, identifies the Vesta dump and returns the viewer that shows the firmwares found.
+		/// </summary>
+		private FirmwareSearchViewer IdentifyVestaWithStage1Bought()
+		{
+			MarkBought(1);
+			ImportIdentification();
+			Identify("21129-1411020-32");
+			return WaitFor(() => Application.OpenForms.OfType<FirmwareSearchViewer>().FirstOrDefault());
+		}
 
 		/// <summary>
 		/// Clicks "Скачать без сертификата" and, in the save dialog that follows, saves as the path; returns the status
