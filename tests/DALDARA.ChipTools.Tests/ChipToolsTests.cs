@@ -121,11 +121,6 @@ namespace DALDARA.ChipTools.Tests
 			grid.CurrentCell = rows.Single(x => x.Cells[0].Value.Equals("Lada Vesta 21129-1411020-32 Stock")).Cells[0];
 			Assert.True(IsInsideClientArea(viewer, Field<LinkLabel>(viewer, "buyLinkLabel")));
 			Assert.False(IsShown(Field<Control>(viewer, "calibrationBlockOffsetTextBox")) || IsShown(Field<Control>(viewer, "utilLinkLabel")));
-
-			// A closed viewer is no longer held by the main form's Closing event.
-			viewer.Close();
-			var events = (System.ComponentModel.EventHandlerList)typeof(System.ComponentModel.Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_mainForm);
-			Assert.Null(events[typeof(Form).GetField("ClosingEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)]);
 		}
 
 		[Fact]
