@@ -358,13 +358,13 @@ namespace DALDARA.ChipTools
             {
                 // The result has no value when the answer holds no firmware section.
                 var result = t.Result;
-                if (result != null && result.HasError)
+                if (result.HasError)
                 {
                     NotifyOperationFail(operation);
                     return;
                 }
 
-                if (result?.Result?.Results == null || result.Result.Results.Count == 0)
+                if (result.Result?.Results == null || result.Result.Results.Count == 0)
                 {
                     NotifyOperationCustom(@"Прошивки не найдены", Color.Black);
                     return;
