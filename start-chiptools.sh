@@ -8,11 +8,11 @@ dotnet build DALDARA.sln -c Release -nologo -v q
 out=bin/Release/net48
 data="${XDG_CONFIG_HOME:-$HOME/.config}"
 mkdir -p "$data"
-[ -f "$data/database.db" ] || sqlite3 "$data/database.db" < 002_DALDARAChipToolsDatabase/schema.sql
+[ -f "$data/database.db" ] || sqlite3 "$data/database.db" < src/DALDARA.ChipTools.Database/schema.sql
 mono stubs/Backend/$out/DALDARA.Backend.Stub.exe 5080 & backend=$!
 lock=$(mktemp -u /tmp/daldara-service.XXXX.lock)
-(cd 006_DALDARAServiceWindowsService/$out && mkdir -p SenseLockKeys && mono-service -l:"$lock" DALDARA.Service.WindowsService.exe)
+(cd src/DALDARA.Service.WindowsService/$out && mkdir -p SenseLockKeys && mono-service -l:"$lock" DALDARA.Service.WindowsService.exe)
 trap 'kill $backend 2>/dev/null; [ -f "$lock" ] && kill "$(cat "$lock")" 2>/dev/null' EXIT
 sleep 2
-cd 001_DALDARAChipTools/$out
+cd src/DALDARA.ChipTools/$out
 if [ -n "$DISPLAY" ]; then mono DALDARA.ChipTools.exe; else xvfb-run -a mono DALDARA.ChipTools.exe; fi

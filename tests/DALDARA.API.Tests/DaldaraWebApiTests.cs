@@ -411,7 +411,7 @@ namespace DALDARA.API.Tests
 		[Fact]
 		public void KeyCallsGoThroughTheLocalService()
 		{
-			// Emulated keys: a blank DALDARA key flashed through 005's own method, then a blank second key.
+			// Emulated keys: a blank DALDARA key flashed through DALDARA.Service.Library's own method, then a blank second key.
 			var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["senseLockKeysFolder"]);
 			if (Directory.Exists(folder)) Directory.Delete(folder, true);
 			Directory.CreateDirectory(folder);

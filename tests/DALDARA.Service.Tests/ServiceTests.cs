@@ -29,8 +29,8 @@ namespace DALDARA.Service.Tests
 	}
 
 	/// <summary>
-	/// The 007 clients against a Service on emulated keys. Keys are blank files; the first DALDARA key is
-	/// flashed through 005's own public method, as the tests begin behind the key check.
+	/// The DALDARA.API clients against a Service on emulated keys. Keys are blank files; the first DALDARA key is
+	/// flashed through DALDARA.Service.Library's own public method, as the tests begin behind the key check.
 	/// </summary>
 	public class ServiceTests : IClassFixture<ServiceFixture>
 	{

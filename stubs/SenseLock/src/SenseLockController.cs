@@ -1,4 +1,4 @@
-// Stand-in for the SenseLock USB protection key and its driver (the device API that 005 calls).
+// Stand-in for the SenseLock USB protection key and its driver (the device API that DALDARA.Service.Library calls).
 // Each emulated key is a file "<serial as 16 hex digits>.key" in the folder named by the appSettings
 // key "senseLockKeysFolder" (relative paths from the program's folder). An empty file is a key in
 // factory state: no root directory, developer PIN 123456781234567812345678, user PIN 12345678.
