@@ -215,9 +215,7 @@ namespace DALDARA.ChipTools
             IEnumerable<Country> countries = null;
             _mainForm.NotifyOperationStart(operation);
 
-            var task = Api.GetCountries();
-
-            task.ContinueWith(t =>
+            Api.GetCountries().ContinueWith(t =>
                               {
                                   var c = t.Result; 
                                   if (c.HasError)

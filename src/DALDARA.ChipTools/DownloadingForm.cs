@@ -61,7 +61,7 @@ namespace DALDARA.ChipTools
         {
             _worker = new BackgroundWorker();
             _worker.DoWork += downloadFirmwareWorker_DoWork;
-            _worker.RunWorkerCompleted += downloadFirmwarePartWorker_RunWorkerCompleted;
+            _worker.RunWorkerCompleted += downloadFirmwareWorker_RunWorkerCompleted;
             _worker.ProgressChanged += downloadFirmwareWorker_ProgressChanged;
             _worker.WorkerReportsProgress = true;
             _worker.WorkerSupportsCancellation = true;
@@ -78,7 +78,7 @@ namespace DALDARA.ChipTools
             progressBar.Value = (int) totalDownloaded;
         }
 
-        private void downloadFirmwarePartWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void downloadFirmwareWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Outcomes are Abort (cancelled), Retry (hash mismatch after transfer), Ignore (saved
             // file differs), OK (saved), and None (failed or save dialog dismissed).

@@ -521,7 +521,7 @@ namespace DALDARA.ChipTools
             // result leaves task null and nothing further runs.
             var dialogResult = DialogResult.No;
             Task<IApiResult<FirmwareDownloadInfo>> task = null;
-            var certificateCode = default(Certificate);
+            var certificate = default(Certificate);
             var firmwareDownloadId = 0;
             var validationCode = "";
 
@@ -529,14 +529,14 @@ namespace DALDARA.ChipTools
 			{
                 var formPpp = new PPPForm(brandTextBox.Text, modelTextBox.Text, _mainForm.CurrentUser, _isPro, _addresses);
                 dialogResult = formPpp.ShowDialog();
-				certificateCode = formPpp.Tag as Certificate;
+				certificate = formPpp.Tag as Certificate;
 			}
 
 			var downloadFirmwareOperation = Operation.Other("Скачивание прошивки");
 			if (dialogResult == DialogResult.Yes)
 			{
 				_mainForm.NotifyOperationStart(downloadFirmwareOperation);
-				task = _mainForm.Api.PrepareFirmware(firmwareId, certificateCode, customEncryptedFirmwareId);
+				task = _mainForm.Api.PrepareFirmware(firmwareId, certificate, customEncryptedFirmwareId);
 			}
 			else if (dialogResult == DialogResult.No)
 			{
