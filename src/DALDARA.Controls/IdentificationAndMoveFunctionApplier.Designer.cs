@@ -24,7 +24,7 @@ namespace DALDARA.Controls
             this.selectModifiedDumpButton = new System.Windows.Forms.Button();
             this.originalDumpGroupBox = new System.Windows.Forms.GroupBox();
             this.originalDumpFileSizeTextBox = new System.Windows.Forms.TextBox();
-            this.originalDumpFileSize = new System.Windows.Forms.Label();
+            this.originalDumpFileSizeLabel = new System.Windows.Forms.Label();
             this.modifiedDumpGroupBox = new System.Windows.Forms.GroupBox();
             this.modifiedDumpFileSizeLabel = new System.Windows.Forms.Label();
             this.modifiedDumpFileSizeTextBox = new System.Windows.Forms.TextBox();
@@ -34,7 +34,7 @@ namespace DALDARA.Controls
             this.parametersDataGridView = new System.Windows.Forms.DataGridView();
             this.ParameterNameColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.OriginalDumpValueColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.ModifiedColumnValueColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.ModifiedDumpValueColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.originalDumpGroupBox.SuspendLayout();
             this.modifiedDumpGroupBox.SuspendLayout();
             this.tableLayoutPanel.SuspendLayout();
@@ -106,7 +106,7 @@ namespace DALDARA.Controls
             // originalDumpGroupBox
             // 
             this.originalDumpGroupBox.Controls.Add(this.originalDumpFileSizeTextBox);
-            this.originalDumpGroupBox.Controls.Add(this.originalDumpFileSize);
+            this.originalDumpGroupBox.Controls.Add(this.originalDumpFileSizeLabel);
             this.originalDumpGroupBox.Controls.Add(this.originalDumpLabel);
             this.originalDumpGroupBox.Controls.Add(this.originalDumpTextBox);
             this.originalDumpGroupBox.Controls.Add(this.selectOriginalDumpButton);
@@ -128,14 +128,14 @@ namespace DALDARA.Controls
             this.originalDumpFileSizeTextBox.Size = new System.Drawing.Size(244, 20);
             this.originalDumpFileSizeTextBox.TabIndex = 6;
             // 
-            // originalDumpFileSize
+            // originalDumpFileSizeLabel
             // 
-            this.originalDumpFileSize.AutoSize = true;
-            this.originalDumpFileSize.Location = new System.Drawing.Point(6, 55);
-            this.originalDumpFileSize.Name = "originalDumpFileSize";
-            this.originalDumpFileSize.Size = new System.Drawing.Size(116, 13);
-            this.originalDumpFileSize.TabIndex = 5;
-            this.originalDumpFileSize.Text = "Размер дампа (байт):";
+            this.originalDumpFileSizeLabel.AutoSize = true;
+            this.originalDumpFileSizeLabel.Location = new System.Drawing.Point(6, 55);
+            this.originalDumpFileSizeLabel.Name = "originalDumpFileSizeLabel";
+            this.originalDumpFileSizeLabel.Size = new System.Drawing.Size(116, 13);
+            this.originalDumpFileSizeLabel.TabIndex = 5;
+            this.originalDumpFileSizeLabel.Text = "Размер дампа (байт):";
             // 
             // modifiedDumpGroupBox
             // 
@@ -231,7 +231,7 @@ namespace DALDARA.Controls
             this.parametersDataGridView.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.ParameterNameColumn,
             this.OriginalDumpValueColumn,
-            this.ModifiedColumnValueColumn});
+            this.ModifiedDumpValueColumn});
             this.parametersDataGridView.Dock = System.Windows.Forms.DockStyle.Fill;
             this.parametersDataGridView.Location = new System.Drawing.Point(3, 16);
             this.parametersDataGridView.MultiSelect = false;
@@ -256,12 +256,12 @@ namespace DALDARA.Controls
             this.OriginalDumpValueColumn.Name = "OriginalDumpValueColumn";
             this.OriginalDumpValueColumn.ReadOnly = true;
             // 
-            // ModifiedColumnValueColumn
+            // ModifiedDumpValueColumn
             // 
-            this.ModifiedColumnValueColumn.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
-            this.ModifiedColumnValueColumn.HeaderText = "Модифицированный дамп";
-            this.ModifiedColumnValueColumn.Name = "ModifiedColumnValueColumn";
-            this.ModifiedColumnValueColumn.ReadOnly = true;
+            this.ModifiedDumpValueColumn.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
+            this.ModifiedDumpValueColumn.HeaderText = "Модифицированный дамп";
+            this.ModifiedDumpValueColumn.Name = "ModifiedDumpValueColumn";
+            this.ModifiedDumpValueColumn.ReadOnly = true;
             // 
             // IdentificationAndMoveFunctionApplier
             // 
@@ -288,7 +288,7 @@ namespace DALDARA.Controls
         private System.Windows.Forms.Button selectModifiedDumpButton;
         private System.Windows.Forms.GroupBox originalDumpGroupBox;
         private System.Windows.Forms.TextBox originalDumpFileSizeTextBox;
-        private System.Windows.Forms.Label originalDumpFileSize;
+        private System.Windows.Forms.Label originalDumpFileSizeLabel;
         private System.Windows.Forms.GroupBox modifiedDumpGroupBox;
         private System.Windows.Forms.Label modifiedDumpFileSizeLabel;
         private System.Windows.Forms.TextBox modifiedDumpFileSizeTextBox;
@@ -298,6 +298,6 @@ namespace DALDARA.Controls
         private System.Windows.Forms.DataGridView parametersDataGridView;
         private System.Windows.Forms.DataGridViewTextBoxColumn ParameterNameColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn OriginalDumpValueColumn;
-        private System.Windows.Forms.DataGridViewTextBoxColumn ModifiedColumnValueColumn;
+        private System.Windows.Forms.DataGridViewTextBoxColumn ModifiedDumpValueColumn;
     }
 }

@@ -61,7 +61,7 @@ namespace DALDARA.Controls
                 }
 
                 // The enum value is used as the column index, so Original and Modified must stay
-                // equal to 1 and 2, the columns checked below.
+                // equal to 1 and 2, their columns.
                 row.Cells[(int)dumpType].Value = parameterResult.Value;
             }
 
@@ -72,9 +72,9 @@ namespace DALDARA.Controls
             foreach (DataGridViewRow row in parametersDataGridView.Rows)
             {
                 // A cell whose value is not a string counts as empty, so that row blocks applying.
-                isEnabledApplyButton &= !string.IsNullOrEmpty(row.Cells[1].Value as string ?? "")
-                                        && !string.IsNullOrEmpty(row.Cells[2].Value as string ?? "")
-                                        && (row.Cells[1].Value as string ?? "") == (row.Cells[2].Value as string ?? "");
+                isEnabledApplyButton &= !string.IsNullOrEmpty(row.Cells[(int)DumpTypes.Original].Value as string ?? "")
+                                        && !string.IsNullOrEmpty(row.Cells[(int)DumpTypes.Modified].Value as string ?? "")
+                                        && (row.Cells[(int)DumpTypes.Original].Value as string ?? "") == (row.Cells[(int)DumpTypes.Modified].Value as string ?? "");
             }
 
             applyButton.Enabled = isEnabledApplyButton;

@@ -56,7 +56,7 @@ namespace DALDARA.Controls
             this.Controls.Add(this.fileLabel);
             this.Controls.Add(this.selectFirmwareButton);
             this.Controls.Add(this.firmwareTextBox);
-            this.Name = "MoveBlocksAndReplaceIdsControl";
+            this.Name = "OneFirmwareFunctionApplier";
             this.Size = new System.Drawing.Size(279, 65);
             this.ResumeLayout(false);
             this.PerformLayout();
