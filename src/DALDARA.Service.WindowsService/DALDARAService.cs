@@ -10,7 +10,6 @@ namespace DALDARA.Service.WindowsService
     {
         private Library.Service _service;
 
-        #region Service Skeleton
         private IContainer components = null;
 
         public DALDARAService()
@@ -37,10 +36,6 @@ namespace DALDARA.Service.WindowsService
 			_service = null;
         }
 
-        #endregion
-
-        #region Auto Generated Designer Glue
-
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -55,7 +50,5 @@ namespace DALDARA.Service.WindowsService
             components = new Container();
             ServiceName = "Service1";
         }
-
-        #endregion
     }
 }
