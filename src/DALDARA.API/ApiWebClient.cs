@@ -10,11 +10,11 @@ namespace DALDARA.API
 	/// </summary>
 	public class ApiWebClient : WebClient
 	{
-		private readonly HttpClientHandler _clientHander;
+		private readonly HttpClientHandler _clientHandler;
 
-		public ApiWebClient(string baseUri, HttpClientHandler clientHander)
+		public ApiWebClient(string baseUri, HttpClientHandler clientHandler)
 		{
-			_clientHander = clientHander;
+			_clientHandler = clientHandler;
 			BaseAddress = baseUri;
 		}
 
@@ -25,7 +25,7 @@ namespace DALDARA.API
 			{
 				// Only HttpWebRequest has a CookieContainer; other request types go out without
 				// these cookies.
-				httpRequest.CookieContainer = _clientHander.CookieContainer;
+				httpRequest.CookieContainer = _clientHandler.CookieContainer;
 			}
 			return request;
 		}

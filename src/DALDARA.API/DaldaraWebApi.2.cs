@@ -427,7 +427,7 @@ namespace DALDARA.API
                 {
                     // Takes no parameters, so what it returns depends only on the client's current
                     // session.
-                    HttpResponseMessage result = HttpApiClient.GetAsync($"Packet/GetPacketsWithRights").Result;
+                    HttpResponseMessage result = HttpApiClient.GetAsync("Packet/GetPacketsWithRights").Result;
                     CheckStatusCode(result);
                     var packets = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<PacketWithRights>>();
                     return new ApiResult<IEnumerable<PacketWithRights>>(packets);
@@ -451,8 +451,8 @@ namespace DALDARA.API
                     HttpResponseMessage result = HttpApiClient.GetAsync($"Packet/GetBrandsInPacket?packetId={packetId}").Result;
                     CheckStatusCode(result);
                     // A null body is returned as a successful result with a null value.
-                    var packets = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<BrandWithRights>>();
-                    return new ApiResult<IEnumerable<BrandWithRights>>(packets);
+                    var brands = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<BrandWithRights>>();
+                    return new ApiResult<IEnumerable<BrandWithRights>>(brands);
                 }
                 catch (Exception ex)
                 {
@@ -471,8 +471,8 @@ namespace DALDARA.API
                     // order; the service binds them by name.
                     HttpResponseMessage result = HttpApiClient.GetAsync($"Packet/GetPcmsInPacketByBrand?brandId={brandId}&packetId={packetId}").Result;
                     CheckStatusCode(result);
-                    var packets = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<PcmWithRights>>();
-                    return new ApiResult<IEnumerable<PcmWithRights>>(packets);
+                    var pcms = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<PcmWithRights>>();
+                    return new ApiResult<IEnumerable<PcmWithRights>>(pcms);
                 }
                 catch (Exception ex)
                 {
@@ -489,8 +489,8 @@ namespace DALDARA.API
                 {
                     HttpResponseMessage result = HttpApiClient.GetAsync($"Packet/GetModelsInPacketByPcm?pcmId={pcmId}&packetId={packetId}").Result;
                     CheckStatusCode(result);
-                    var packets = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<ModelWithRights>>();
-                    return new ApiResult<IEnumerable<ModelWithRights>>(packets);
+                    var models = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<ModelWithRights>>();
+                    return new ApiResult<IEnumerable<ModelWithRights>>(models);
                 }
                 catch (Exception ex)
                 {
@@ -507,8 +507,8 @@ namespace DALDARA.API
                 {
                     HttpResponseMessage result = HttpApiClient.GetAsync($"Packet/GetVersionsInPacketByModel?modelId={modelId}&packetId={packetId}").Result;
                     CheckStatusCode(result);
-                    var packets = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<VersionWithRights>>();
-                    return new ApiResult<IEnumerable<VersionWithRights>>(packets);
+                    var versions = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<VersionWithRights>>();
+                    return new ApiResult<IEnumerable<VersionWithRights>>(versions);
                 }
                 catch (Exception ex)
                 {
@@ -525,8 +525,8 @@ namespace DALDARA.API
                 {
                     HttpResponseMessage result = HttpApiClient.GetAsync($"Packet/GetFirmwaresInPacketByVersion?versionId={versionId}&packetId={packetId}").Result;
                     CheckStatusCode(result);
-                    var packets = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<FirmwareWithRights>>();
-                    return new ApiResult<IEnumerable<FirmwareWithRights>>(packets);
+                    var firmwares = result.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<FirmwareWithRights>>();
+                    return new ApiResult<IEnumerable<FirmwareWithRights>>(firmwares);
                 }
                 catch (Exception ex)
                 {

@@ -223,8 +223,7 @@ namespace DALDARA.API
                 IApiResult<IEnumerable<NamedEntity>> result = null;
                 try
                 {
-                    // string.Format with no arguments just returns the path unchanged.
-                    var response = HttpApiClient.GetAsync(string.Format("Order/GetStatisticsOrderTypes")).Result;
+                    var response = HttpApiClient.GetAsync("Order/GetStatisticsOrderTypes").Result;
                 
                           CheckStatusCode(response);
                 
@@ -524,9 +523,9 @@ namespace DALDARA.API
                 {
                     GetSecurityToken();
 
-                    var deleteUtilBrand = HttpApiClient.DeleteAsync(string.Format("UtilBrand/DeleteUtilBrand?id={0}", id)).Result;
+                    var response = HttpApiClient.DeleteAsync(string.Format("UtilBrand/DeleteUtilBrand?id={0}", id)).Result;
 
-                    CheckStatusCode(deleteUtilBrand);
+                    CheckStatusCode(response);
 
                     result = new ApiResult<bool>(true);
                 }
@@ -635,9 +634,9 @@ namespace DALDARA.API
                 {
                     GetSecurityToken();
 
-                    var deleteUtilPcm = HttpApiClient.DeleteAsync(string.Format("UtilPcm/DeleteUtilPcm?id={0}", id)).Result;
+                    var response = HttpApiClient.DeleteAsync(string.Format("UtilPcm/DeleteUtilPcm?id={0}", id)).Result;
 
-                    CheckStatusCode(deleteUtilPcm);
+                    CheckStatusCode(response);
 
                     result = new ApiResult<bool>(true);
                 }

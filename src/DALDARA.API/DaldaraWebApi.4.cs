@@ -63,8 +63,8 @@ namespace DALDARA.API
                     CheckStatusCode(httpResponse);
                     // An empty or null body deserializes to whatever Deserialize yields for it,
                     // and that is passed through unchanged.
-                    var model = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<UtilPcmFunction>>();
-                    result = new ApiResult<IEnumerable<UtilPcmFunction>>(model);
+                    var functions = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<UtilPcmFunction>>();
+                    result = new ApiResult<IEnumerable<UtilPcmFunction>>(functions);
                 }
                 catch (Exception e)
                 {
@@ -132,8 +132,8 @@ namespace DALDARA.API
                     // the URL, but both are always sent.
                     var httpResponse = HttpApiClient.GetAsync(string.Format("UtilPcmFunction/GetUserUtilPcmFunctionsWithRights?utilPcmId={0}&userId={1}", utilPcmId, userId)).Result;
                     CheckStatusCode(httpResponse);
-                    var model = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<UtilPcmFunctionWithRights>>();
-                    result = new ApiResult<IEnumerable<UtilPcmFunctionWithRights>>(model);
+                    var functions = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<UtilPcmFunctionWithRights>>();
+                    result = new ApiResult<IEnumerable<UtilPcmFunctionWithRights>>(functions);
                 }
                 catch (Exception e)
                 {
@@ -244,8 +244,8 @@ namespace DALDARA.API
                     // This is a plain read without a token call, unlike the write methods.
                     var httpResponse = HttpApiClient.GetAsync("BrandContent/GetBrandContents").Result;
                     CheckStatusCode(httpResponse);
-                    var companies = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<BrandContent>>();
-                    result = new ApiResult<IEnumerable<BrandContent>>(companies);
+                    var brandContents = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<BrandContent>>();
+                    result = new ApiResult<IEnumerable<BrandContent>>(brandContents);
                 }
                 catch (Exception e)
                 {
@@ -264,8 +264,8 @@ namespace DALDARA.API
                 {
                     var httpResponse = HttpApiClient.GetAsync(string.Format("ModelContent/GetModelContentsByBrand?brandId={0}", brandId)).Result;
                     CheckStatusCode(httpResponse);
-                    var model = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<ModelContent>>();
-                    result = new ApiResult<IEnumerable<ModelContent>>(model);
+                    var modelContents = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<ModelContent>>();
+                    result = new ApiResult<IEnumerable<ModelContent>>(modelContents);
                 }
                 catch (Exception e)
                 {
@@ -309,8 +309,8 @@ namespace DALDARA.API
                     // brandId query.
                     var httpResponse = HttpApiClient.GetAsync(string.Format("ModelContent/GetModelContentsByBrandWithPlot?brandId={0}", brandId)).Result;
                     CheckStatusCode(httpResponse);
-                    var model = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<ModelContent>>();
-                    result = new ApiResult<IEnumerable<ModelContent>>(model);
+                    var modelContents = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<ModelContent>>();
+                    result = new ApiResult<IEnumerable<ModelContent>>(modelContents);
                 }
                 catch (Exception e)
                 {
@@ -333,8 +333,8 @@ namespace DALDARA.API
                     // GetMeasurementGraphPreview, which returns one graph by its id.
                     var httpResponse = HttpApiClient.GetAsync(string.Format("MeasurementGraph/GetMeasurementGraphPreviewByModel?modelId={0}", modelId)).Result;
                     CheckStatusCode(httpResponse);
-                    var model = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<MeasurementGraph>>();
-                    result = new ApiResult<IEnumerable<MeasurementGraph>>(model);
+                    var graphs = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<MeasurementGraph>>();
+                    result = new ApiResult<IEnumerable<MeasurementGraph>>(graphs);
                 }
                 catch (Exception e)
                 {
@@ -353,8 +353,8 @@ namespace DALDARA.API
                 {
                     var httpResponse = HttpApiClient.GetAsync(string.Format("MeasurementGraph/GetMeasurementGraphSeries?id={0}", id)).Result;
                     CheckStatusCode(httpResponse);
-                    var model = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<GraphSeries>>();
-                    result = new ApiResult<IEnumerable<GraphSeries>>(model);
+                    var series = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<GraphSeries>>();
+                    result = new ApiResult<IEnumerable<GraphSeries>>(series);
                 }
                 catch (Exception e)
                 {
@@ -373,8 +373,8 @@ namespace DALDARA.API
                 {
                     var httpResponse = HttpApiClient.GetAsync(string.Format("MeasurementGraph/GetMeasurementGraphPlaceholders?id={0}", id)).Result;
                     CheckStatusCode(httpResponse);
-                    var model = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<GraphPlaceholder>>();
-                    result = new ApiResult<IEnumerable<GraphPlaceholder>>(model);
+                    var placeholders = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<IEnumerable<GraphPlaceholder>>();
+                    result = new ApiResult<IEnumerable<GraphPlaceholder>>(placeholders);
                 }
                 catch (Exception e)
                 {
@@ -438,8 +438,8 @@ namespace DALDARA.API
                 {
                     var httpResponse = HttpApiClient.GetAsync(string.Format("MeasurementGraph/GetMeasurementGraphPreview?id={0}", id)).Result;
                     CheckStatusCode(httpResponse);
-                    var model = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<MeasurementGraph>();
-                    result = new ApiResult<MeasurementGraph>(model);
+                    var graph = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<MeasurementGraph>();
+                    result = new ApiResult<MeasurementGraph>(graph);
                 }
                 catch (Exception e)
                 {
@@ -513,11 +513,11 @@ namespace DALDARA.API
                     CheckStatusCode(httpResponse);
                     // The server returns only the new file id. The returned Logo carries just that
                     // Id, with all other members left at their defaults.
-                    var model = new Logo
+                    var logo = new Logo
                     {
                         Id = httpResponse.Content.ReadAsStreamAsync().Result.Deserialize<int>()
                     };
-                    result = new ApiResult<Logo>(model, null);
+                    result = new ApiResult<Logo>(logo, null);
                 }
 
                 catch (Exception e)

@@ -512,7 +512,7 @@ namespace DALDARA.API
             Exception error = null;
             // A manual-reset event is used to block until the asynchronous upload reports
             // completion.
-            var autoResetEvent = new System.Threading.ManualResetEventSlim();
+            var uploadCompleted = new System.Threading.ManualResetEventSlim();
             var serverResponse = new byte[0];
             try
             {
@@ -545,15 +545,15 @@ namespace DALDARA.API
                             if(!args.Cancelled)
                                 serverResponse = args.Result;
                         }
-                        autoResetEvent.Set();
+                        uploadCompleted.Set();
                     };
                     // The event is reset before the upload starts so that only this upload's
                     // completion can release the wait.
-                    autoResetEvent.Reset();
+                    uploadCompleted.Reset();
                     webClient.UploadFileAsync(new Uri($"{_apiBaseUri}{uri}"), fileName);
                     // Blocks until the completed handler runs, which covers success, error and
                     // cancellation.
-                    autoResetEvent.Wait();
+                    uploadCompleted.Wait();
                     // Rethrowing sends the upload error to the catch below, which turns it into a
                     // -1 result.
                     if (error != null) throw error;

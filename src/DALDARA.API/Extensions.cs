@@ -29,8 +29,7 @@ namespace DALDARA.API
 				// through to the plain serializer without the converter.
 				if (typeof(T) == typeof(MeasurementGraph))
 				{
-					var json = sr.ReadToEnd();
-					return (T)(object)JsonConvert.DeserializeObject<MeasurementGraph>(json, GraphConverter);
+					return (T)(object)JsonConvert.DeserializeObject<MeasurementGraph>(sr.ReadToEnd(), GraphConverter);
 				}
                 if (typeof(T) == typeof(IEnumerable<MeasurementGraph>))
                 {
@@ -63,8 +62,7 @@ namespace DALDARA.API
 
 				using (var content = ms.GetStreamContent())
 				{
-					var response = httpClient.PostAsync(uri, content).Result;
-					return response;
+					return httpClient.PostAsync(uri, content).Result;
 				}
 			}
 		}
@@ -78,8 +76,7 @@ namespace DALDARA.API
 
 				using (var content = ms.GetStreamContent())
 				{
-					var response = httpClient.PutAsync(uri, content).Result;
-					return response;
+					return httpClient.PutAsync(uri, content).Result;
 				}
 			}
 		}

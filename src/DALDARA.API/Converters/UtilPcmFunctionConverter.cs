@@ -14,11 +14,11 @@ namespace DALDARA.API.Converters
             if (FieldExists(jObject, "Type", JTokenType.Integer))
             {
                 JToken value = jObject.GetValue("Type");
-                long graphFormValue = (long)value;
+                long typeValue = (long)value;
                 // The cast wraps values outside int range, which then land in the default branch
                 // if unmapped.
-                var graphForm = (UtilFunctionTypes)(int)graphFormValue;
-                switch (graphForm)
+                var functionType = (UtilFunctionTypes)(int)typeValue;
+                switch (functionType)
                 {
                     case UtilFunctionTypes.MoveCalibrationBlockUtilFunction: return new MoveCalibrationBlockUtilFunction();
                     case UtilFunctionTypes.MoveVidBlockUtilFunction: return new MoveVidBlockUtilFunction();
