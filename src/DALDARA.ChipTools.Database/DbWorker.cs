@@ -445,7 +445,7 @@ namespace DALDARA.ChipTools.Database
         public IEnumerable<UtilPcm> GetPcms(int brandId)
         {
             // The returned families carry only Id and Name. Brand is not filled in.
-            var identifications = new List<UtilPcm>();
+            var pcms = new List<UtilPcm>();
             try
             {
                 using (var connection = new SQLiteConnection(_connectionString))
@@ -466,7 +466,7 @@ namespace DALDARA.ChipTools.Database
                     {
                         while (reader.Read())
                         {
-                            identifications.Add(
+                            pcms.Add(
                                 new UtilPcm
                                     {
                                         Id = (int) ((long) reader["Id"]),
@@ -481,7 +481,7 @@ namespace DALDARA.ChipTools.Database
             {
                 return null;
             }
-            return identifications;
+            return pcms;
         }
 
         /// <summary>
@@ -494,7 +494,7 @@ namespace DALDARA.ChipTools.Database
         /// </returns>
         public UtilPcm GetPcm(int id)
         {
-            UtilPcm identification = null;
+            UtilPcm pcm = null;
             try
             {
                 using (var connection = new SQLiteConnection(_connectionString))
@@ -515,7 +515,7 @@ namespace DALDARA.ChipTools.Database
                         {
                             // The columns are aliased so that the brand's Id and Name do not clash
                             // with the family's in the reader.
-                            identification = new UtilPcm
+                            pcm = new UtilPcm
                                                  {
                                                      Id = (int) ((long) reader["Id"]),
                                                      Name = (string) reader["Name"],
@@ -534,7 +534,7 @@ namespace DALDARA.ChipTools.Database
             {
                 return null;
             }
-            return identification;
+            return pcm;
         }
 
         /// <summary>

@@ -25,8 +25,7 @@ namespace DALDARA.Data.Entities.Graph
 		{
 			get
 			{
-				byte[] previewImage = PreviewImageBytes;
-				return previewImage?.ToHexString();
+				return PreviewImageBytes?.ToHexString();
 			}
 			set
 			{

@@ -23,14 +23,14 @@ namespace DALDARA.Data.Entities.Utils.FunctionSettings
         /// </summary>
         public static FunctionSettings Load(string filename)
         {
-            FunctionSettings po = null;
+            FunctionSettings settings = null;
 
             try
             {
-                var f = new XmlSerializer(typeof(FunctionSettings));
-                using (var r = new StreamReader(filename))
+                var serializer = new XmlSerializer(typeof(FunctionSettings));
+                using (var reader = new StreamReader(filename))
                 {
-                    po = f.Deserialize(r) as FunctionSettings;
+                    settings = serializer.Deserialize(reader) as FunctionSettings;
                 }
             }
             catch
@@ -38,7 +38,7 @@ namespace DALDARA.Data.Entities.Utils.FunctionSettings
                 return null;
             }
 
-            return po;
+            return settings;
         }
     }
 }

@@ -10,14 +10,11 @@ namespace DALDARA.Data.Entities.Utils.Data.DumpAutoBindPreparation
 		/// </summary>
 		public static DumpAutoBindPreparationBlock Deserialize(BinaryReader binaryReader)
 		{
-			DumpAutoBindPreparationBlock dumpAutoBindPreparationBlock;
-			long blockOffset = binaryReader.ReadInt64();
-			dumpAutoBindPreparationBlock = new DumpAutoBindPreparationBlock
+			return new DumpAutoBindPreparationBlock
 			{
-				BlockOffset = blockOffset,
+				BlockOffset = binaryReader.ReadInt64(),
 				BlockLength = binaryReader.ReadInt64()
 			};
-			return dumpAutoBindPreparationBlock;
 		}
 	}
 }

@@ -66,7 +66,7 @@ namespace DALDARA.Data.Entities.Utils.Data.Parameters
                         };
                     break;
                 case ParameterDataTypes.Relative:
-                    var regex2 = binaryReader.ReadString();
+                    var relativeRegex = binaryReader.ReadString();
                     var wordOffset = binaryReader.ReadInt64();
                     var wordLength = binaryReader.ReadInt64();
                     parameterData = new RelativeParameterData
@@ -74,7 +74,7 @@ namespace DALDARA.Data.Entities.Utils.Data.Parameters
                             BlockOffset = offset,
                             BlockLength = length,
                             Name = name,
-                            Regex = regex2,
+                            Regex = relativeRegex,
                             Offset = wordOffset,
                             Length = wordLength,
                             Index = index,

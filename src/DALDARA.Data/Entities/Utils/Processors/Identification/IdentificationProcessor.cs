@@ -50,12 +50,12 @@ namespace DALDARA.Data.Entities.Utils.Processors.Identification
                             Encoding.ASCII.GetString(buffer),
                             !(fixedParameter.IsValuable == false)));
                 }
-                foreach (var func in context.FloatParameters)
+                foreach (var floatParameter in context.FloatParameters)
                 {
                     byte[] buffer;
                     // Offset 0 with length long.MaxValue means the whole source. It skips the
                     // range check and the copy.
-                    if (func.BlockOffset == 0 && func.BlockLength == long.MaxValue)
+                    if (floatParameter.BlockOffset == 0 && floatParameter.BlockLength == long.MaxValue)
                     {
                         // Весь сегмент
                         buffer = context.Source;
@@ -63,7 +63,7 @@ namespace DALDARA.Data.Entities.Utils.Processors.Identification
                     else
                     {
                         // блок данных
-                        if (func.BlockOffset + func.BlockLength
+                        if (floatParameter.BlockOffset + floatParameter.BlockLength
                         > context.Source.Length)
                         {
                             return
@@ -75,13 +75,13 @@ namespace DALDARA.Data.Entities.Utils.Processors.Identification
                         }
 
                         buffer =
-                            new byte[func.BlockLength];
+                            new byte[floatParameter.BlockLength];
                         Array.Copy(
                             context.Source,
-                            func.BlockOffset,
+                            floatParameter.BlockOffset,
                             buffer,
                             0,
-                            func.BlockLength);
+                            floatParameter.BlockLength);
                     }
 
                     var res = Encoding.ASCII
@@ -92,7 +92,7 @@ namespace DALDARA.Data.Entities.Utils.Processors.Identification
                     Regex rgx;
                     try
                     {
-                        rgx = new Regex(func.Regex);
+                        rgx = new Regex(floatParameter.Regex);
                     }
                     catch
                     {
@@ -113,9 +113,9 @@ namespace DALDARA.Data.Entities.Utils.Processors.Identification
 
                     parameters.Add(
                         new ParameterResult(
-                            func.Name,
+                            floatParameter.Name,
                             value,
-                            !(func.IsValuable == false)));
+                            !(floatParameter.IsValuable == false)));
                 }
 
                 // Finds an anchor by pattern, then reads a fixed-length word at a distance from
@@ -175,11 +175,9 @@ namespace DALDARA.Data.Entities.Utils.Processors.Identification
                     var match = rgx.Match(res);
                     if (match.Success)
                     {
-                        var matchValue = match.Value;
-                        // This is the position of the match itself.
-                        var valueInd = match.Index;
+                        var matchIndex = match.Index;
                         // Положительный Offset - добавляем к длине
-                        var wordInd = relativeParameter.Offset < 0 ? valueInd + relativeParameter.Offset : valueInd + matchValue.Length + relativeParameter.Offset;
+                        var wordInd = relativeParameter.Offset < 0 ? matchIndex + relativeParameter.Offset : matchIndex + match.Value.Length + relativeParameter.Offset;
                         // A word falling outside the buffer is not an error. The value simply
                         // stays empty.
                         if (wordInd > -1 && wordInd + relativeParameter.Length <= buffer.Length)

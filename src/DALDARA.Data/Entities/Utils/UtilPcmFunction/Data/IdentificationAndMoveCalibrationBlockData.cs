@@ -35,25 +35,25 @@ namespace DALDARA.Data.Entities.Utils.UtilPcmFunction.Data
                 {
                     // Flag sets are matched to blocks by position, so they are applied only when
                     // their count equals the block count. Otherwise the whole section is ignored.
-                    var count2 = binaryReader.ReadInt32();
-                    if (count2 == count)//более безопасное применение
+                    var flagSetCount = binaryReader.ReadInt32();
+                    if (flagSetCount == count)//более безопасное применение
                     {
-                        for (var i = 0; i < count2; i++)
+                        for (var i = 0; i < flagSetCount; i++)
                         {
                             // Number of parameter indexes that follow for this block.
-                            var isNotNullHashSet = binaryReader.ReadInt32();
+                            var indexCount = binaryReader.ReadInt32();
                             var hashset = new HashSet<int>();
-                            for (var j = 0; j < isNotNullHashSet; j++)
+                            for (var j = 0; j < indexCount; j++)
                             {
                                 hashset.Add(binaryReader.ReadInt32());
                             }
-                            var functions = blocks[i];
+                            var functionData = blocks[i];
                             // Every parameter of the block is overwritten. One whose Index is
                             // absent from the set becomes false, so an empty set marks all of them
                             // false.
-                            foreach (var functionsFixedParameter in functions.FixedParameters.Cast<ParameterData>().Concat(functions.FloatParameters).Concat(functions.RelativeParameters) )
+                            foreach (var parameter in functionData.FixedParameters.Cast<ParameterData>().Concat(functionData.FloatParameters).Concat(functionData.RelativeParameters) )
                             {
-                                functionsFixedParameter.IsValuable = hashset.Contains(functionsFixedParameter.Index);
+                                parameter.IsValuable = hashset.Contains(parameter.Index);
                             } 
                         }
                     } 

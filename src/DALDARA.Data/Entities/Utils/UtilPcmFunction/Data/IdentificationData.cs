@@ -40,18 +40,18 @@ namespace DALDARA.Data.Entities.Utils.UtilPcmFunction.Data
                 var isNotNullExtended = binaryReader.ReadBoolean();
                 if (isNotNullExtended)
                 {
-                    var count2 = binaryReader.ReadInt32();
+                    var indexCount = binaryReader.ReadInt32();
                     var hashset = new HashSet<int>();
-                    for (var i = 0; i < count2; i++)
+                    for (var i = 0; i < indexCount; i++)
                     {
                         hashset.Add(binaryReader.ReadInt32());
                     }
 
-                    // Parameters not listed in the set become false. With count2 = 0, every
+                    // Parameters not listed in the set become false. With indexCount = 0, every
                     // parameter is marked not valuable.
-                    foreach (var functionsFixedParameter in res.FixedParameterIdentificationDatas.Cast<ParameterData>().Concat(res.FloatParameterIdentificationDatas).Concat(res.RelativeParameterIdentificationDatas))
+                    foreach (var parameter in res.FixedParameterIdentificationDatas.Cast<ParameterData>().Concat(res.FloatParameterIdentificationDatas).Concat(res.RelativeParameterIdentificationDatas))
                     {
-                        functionsFixedParameter.IsValuable = hashset.Contains(functionsFixedParameter.Index);
+                        parameter.IsValuable = hashset.Contains(parameter.Index);
                     }
 
                 }
